@@ -4,7 +4,9 @@ namespace Welririx.Billing.Tests
 {
 	using System;
 	using System.Collections.Specialized;
+	using System.Globalization;
 	using System.IO;
+	using System.Threading;
 	using Welririx.Diagnostics;
 	using Welririx.UI.Web;
 	using Xunit;
@@ -20,6 +22,7 @@ namespace Welririx.Billing.Tests
 
 		protected HostTest()
 		{
+			Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
 			ServerApplication.Settings = new NameValueCollection { { "RebateGroupDataFile", m_sDataFile }, { "Rights", "34502,34504,34505,34523" } };
 			HostLog.Writer = m_objLog;
 			m_objHost = new AppletHost();
