@@ -508,7 +508,8 @@ namespace Welririx.UI.Web
 		/// </summary>
 		internal static Type FindType(string p_sName)
 		{
-			for (string sAssembly = p_sName; sAssembly.Contains('.'); )
+			Func<Type> objLoadedType = () => AppDomain.CurrentDomain.GetAssemblies().Select(objAssembly => objAssembly.GetType(p_sName)).FirstOrDefault(objType => objType != null);
+			for (string sAssembly = p_sName; objLoadedType() == null && sAssembly.Contains('.'); )
 			{
 				sAssembly = sAssembly.Substring(0, sAssembly.LastIndexOf('.'));
 				try
@@ -519,7 +520,7 @@ namespace Welririx.UI.Web
 				{
 				}//end catch
 			}//end for
-			return AppDomain.CurrentDomain.GetAssemblies().Select(objAssembly => objAssembly.GetType(p_sName)).FirstOrDefault(objType => objType != null);
+			return objLoadedType();
 		}//end FindType
 	}//end AppletHost
 }//end namespace Welririx.UI.Web

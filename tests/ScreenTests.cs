@@ -30,7 +30,7 @@ namespace Welririx.Billing.Tests
 			Create("GOLD", "2026-01-01");
 			Create("GOLD", "2026-06-01");
 
-			string sLog = Run("OnClickContextMenuAddRebateGroup");
+			Run();
 			m_objHost.Open("Welririx.Billing.ManageRebateGroupApplet");
 			Assert.Matches("rNode 4 \"GOLD \\(06/01/2026\\)\"(.|\\n)*rNode 3 \"GOLD \\(01/01/2026\\)\"(.|\\n)*rNode 2 \"SILVER", m_objLog.ToString());
 			Assert.Contains("trRebateGroupTree 4 [\"Modify GOLD (06/01/2026)\" -> OnClickContextMenuModifyRebateGroup, \"Remove GOLD (06/01/2026)\" -> OnClickContextMenuRemoveRebateGroup]", m_objLog.ToString());
