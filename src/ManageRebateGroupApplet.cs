@@ -250,7 +250,7 @@ namespace Welririx.Billing
 			}//end if
 			else
 			{
-				result += new Result(this, (long)ResultCodesApplet.NULLComponent, ResultSeverity.Error, "Null object Rebate Group in CompList in OnClickCancelNodeInformation().");	
+				result += new Result(this, ResultCodesApplet.NULLComponent, ResultSeverity.Error, "Null object Rebate Group in CompList in OnClickCancelNodeInformation().");	
 			}//end else
 
 			return result;
@@ -345,7 +345,7 @@ namespace Welririx.Billing
 				}//end if
 				else
 				{
-					result += new Result(this, (long)ResultCodesApplet.NULLComponent, ResultSeverity.Error, "Null object RebateGroup in CompList in OnRebateGroupFormulaPopupClose().");
+					result += new Result(this, ResultCodesApplet.NULLComponent, ResultSeverity.Error, "Null object RebateGroup in CompList in OnRebateGroupFormulaPopupClose().");
 				}//end else
 			}//end if
 
@@ -421,7 +421,7 @@ namespace Welririx.Billing
 			}//end if
 			else
 			{
-				result += new Result(this, (long)ResultCodesApplet.NULLComponent, ResultSeverity.Error, "Null object RebateGroup in CompList in OnClickNodeID().");	
+				result += new Result(this, ResultCodesApplet.NULLComponent, ResultSeverity.Error, "Null object RebateGroup in CompList in OnClickNodeID().");	
 			}//end else
 
 			return result;
@@ -502,7 +502,7 @@ namespace Welririx.Billing
 				}//end if
 				else
 				{
-					result += new Result(this, (long)ResultCodesApplet.NULLComponent, ResultSeverity.Error, "Null object RebateGroup in CompList in InfoEditButtonClicked().");	
+					result += new Result(this, ResultCodesApplet.NULLComponent, ResultSeverity.Error, "Null object RebateGroup in CompList in InfoEditButtonClicked().");	
 				}//end else
 			}//end if
 
@@ -528,7 +528,7 @@ namespace Welririx.Billing
 			}//end if
 			else
 			{
-				result += new Result(this, (long)ResultCodesApplet.NULLComponent, ResultSeverity.Error, "Null object RebateGroup in CompList in OnClickPopupRebateGroup().");	
+				result += new Result(this, ResultCodesApplet.NULLComponent, ResultSeverity.Error, "Null object RebateGroup in CompList in OnClickPopupRebateGroup().");	
 			}//end else
 
 			return result;
@@ -560,7 +560,7 @@ namespace Welririx.Billing
 					}//end if
 					else
 					{
-						result += new Result(this, (long)ResultCodesApplet.NULLComponent, ResultSeverity.Error, "Null object RebateGroup in CompList in OnCloseSetRebateGroupCode().");	
+						result += new Result(this, ResultCodesApplet.NULLComponent, ResultSeverity.Error, "Null object RebateGroup in CompList in OnCloseSetRebateGroupCode().");	
 					}//end else
 				}//end if
 			}//end if
@@ -664,7 +664,7 @@ namespace Welririx.Billing
 			}//end if
 			else
 			{
-				result += new Result(this, (long)ResultCodesApplet.NULLComponent, ResultSeverity.Error, "Null object RebateGroup in CompList in OnClickContextMenuAddRebateGroup().");	
+				result += new Result(this, ResultCodesApplet.NULLComponent, ResultSeverity.Error, "Null object RebateGroup in CompList in OnClickContextMenuAddRebateGroup().");	
 			}//end else
 
 			return result;
@@ -762,7 +762,7 @@ namespace Welririx.Billing
 			}//end if
 			else
 			{
-				result += new Result(this, (long)ResultCodesApplet.NULLComponent, ResultSeverity.Error, "Null object RebateGroup in CompList in OnClickContextMenuAddRebateGroup().");	
+				result += new Result(this, ResultCodesApplet.NULLComponent, ResultSeverity.Error, "Null object RebateGroup in CompList in OnClickContextMenuAddRebateGroup().");	
 			}//end else
 
 			return result;
@@ -788,7 +788,7 @@ namespace Welririx.Billing
 			{
 				//Check for the duplicacy.
 				bool bIsDuplicateCodeWithEffective = false;
-				result += CheckForDuplicateCodeAndEffectiveDate((int)objRebateGroup.RebateGroupKey, objRebateGroup.Code, objRebateGroup.EffectiveDate, out bIsDuplicateCodeWithEffective);
+				result += CheckForDuplicateCodeAndEffectiveDate(objRebateGroup.RebateGroupKey, objRebateGroup.Code, objRebateGroup.EffectiveDate, out bIsDuplicateCodeWithEffective);
 				if (result.IsSuccess)
 				{
 					if (bIsDuplicateCodeWithEffective)
@@ -824,7 +824,7 @@ namespace Welririx.Billing
 			}//end if
 			else
 			{
-				result += new Result(this, (long)ResultCodesApplet.NULLComponent, ResultSeverity.Error, "Null object RebateGroup in CompList in OnClickSaveRebateGroup().");	
+				result += new Result(this, ResultCodesApplet.NULLComponent, ResultSeverity.Error, "Null object RebateGroup in CompList in OnClickSaveRebateGroup().");	
 			}//end else
 
 			if (result.IsSuccess)
@@ -897,7 +897,7 @@ namespace Welririx.Billing
 			}//end if
 			else
 			{
-				result += new Result(this, (long)ResultCodesApplet.NULLComponent, ResultSeverity.Error, "Null object RebateGroup in CompList in OnClickContextMenuModifyRebateGroup().");	
+				result += new Result(this, ResultCodesApplet.NULLComponent, ResultSeverity.Error, "Null object RebateGroup in CompList in OnClickContextMenuModifyRebateGroup().");	
 			}//end else
 
 			return result;
@@ -1019,7 +1019,7 @@ namespace Welririx.Billing
 			}//end if
 			else
 			{
-				result += new Result(this, (long)ResultCodesApplet.NOTFOUNDControl, ResultSeverity.Error, "Radio Button control not found in SetControlsInSavedState().");
+				result += new Result(this, ResultCodesApplet.NOTFOUNDControl, ResultSeverity.Error, "Radio Button control not found in SetControlsInSavedState().");
 			}//end else
 		
 			//Set the Max Rebate Option
@@ -1051,7 +1051,7 @@ namespace Welririx.Billing
 				}//end if
 				else
 				{
-					result += new Result(this, (long)ResultCodesApplet.NOTFOUNDControl, ResultSeverity.Error, "Radio Button control not found in SetControlsInSavedState().");
+					result += new Result(this, ResultCodesApplet.NOTFOUNDControl, ResultSeverity.Error, "Radio Button control not found in SetControlsInSavedState().");
 				}//end else
 			}//end if
 						
@@ -1103,7 +1103,7 @@ namespace Welririx.Billing
 							}//end if
 							else
 							{
-								result += new Result(this, (long)ResultCodesApplet.FAILEDOperation, ResultSeverity.Error, "Unable to create tree node in RenderRebateGroupTree().");
+								result += new Result(this, ResultCodesApplet.FAILEDOperation, ResultSeverity.Error, "Unable to create tree node in RenderRebateGroupTree().");
 								break;
 							}//end else
 						}//end foreach
@@ -1281,7 +1281,7 @@ namespace Welririx.Billing
 			}//end if
 			else
 			{
-				result += new Result(this, (long)ResultCodesApplet.NULLComponent, ResultSeverity.Error, "Null object RebateGroup in OnClickSaveRebateGroup().");	
+				result += new Result(this, ResultCodesApplet.NULLComponent, ResultSeverity.Error, "Null object RebateGroup in OnClickSaveRebateGroup().");	
 			}//end else
 
 			return result;
@@ -1439,12 +1439,12 @@ namespace Welririx.Billing
 		/// </summary>
 		public struct ResultCodesApplet
 		{
-			public const long NULLComponent = (long)0;
-			public const long NOTreeState = (long)1;
-			public const long FAILEDLoad = (long)2;
-			public const long NOTFOUNDData = (long)3;
-			public const long FAILEDOperation = (long)4;
-			public const long NOTFOUNDControl = (long)5;
+			public const long NULLComponent = 0;
+			public const long NOTreeState = 1;
+			public const long FAILEDLoad = 2;
+			public const long NOTFOUNDData = 3;
+			public const long FAILEDOperation = 4;
+			public const long NOTFOUNDControl = 5;
 
 		}//end ResultCodesApplet
 

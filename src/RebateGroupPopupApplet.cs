@@ -192,7 +192,7 @@ namespace Welririx.Billing
                                 // Reported when neither the grid nor its state can be found, so
                                 // the rows found are not shown.
                                 l_Result += new Result(this, 
-                                    (long)RebateGroupPopupApplet.ResultCodesApplet.NOTFOUNDControl, 
+                                    ResultCodesApplet.NOTFOUNDControl, 
                                     ResultSeverity.Error, 
                                     "Null GridState Control gdRebateGroups in OnClickSearchRebateGroup().");
                             }
@@ -202,7 +202,7 @@ namespace Welririx.Billing
             }
             else
             {
-                l_Result += new Result(this, (long)RebateGroupPopupApplet.ResultCodesApplet.NULLComponent, 
+                l_Result += new Result(this, ResultCodesApplet.NULLComponent, 
                     ResultSeverity.Error, 
                     "Unable to create object of RebateGroupCollection in OnClickSearchRebateGroup().");
             }
@@ -231,7 +231,7 @@ namespace Welririx.Billing
             catch (Exception e)
             {
                 l_Result += new Result(this, 
-                    (long)RebateGroupPopupApplet.ResultCodesApplet.FAILEDOperation, 
+                    ResultCodesApplet.FAILEDOperation, 
                     ResultSeverity.Error, 
                     e.Message + " in DefineDataTableForRebateGroup().");
             }
