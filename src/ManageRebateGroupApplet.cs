@@ -268,7 +268,7 @@ namespace Welririx.Billing
 		{
 			Result result = Result.Success;
 
-			result += CallChildApplet(m_REBATEGROUPPERCENATGEFORMULAPOPUPApplet, new EventDelegate(OnRebateGroupFormulaPopupClose), true, m_REBATEGROUPMoniker, m_EVTNAME, -1, ServerApplication.Strings.LoadLocalString(m_FORMULAPOPUP, this), 0, 0, 0);
+			result += CallChildApplet(m_FORMULAPOPUPAPPLETMoniker, new EventDelegate(OnRebateGroupFormulaPopupClose), true, m_REBATEGROUPMoniker, m_EVTNAME, -1, ServerApplication.Strings.LoadLocalString(m_FORMULAPOPUP, this), 0, 0, 0);
 
 			return result;
 		}//end Result OnClickRebatePercentageFormulaPopup
@@ -285,7 +285,7 @@ namespace Welririx.Billing
 		{
 			Result result = Result.Success;
 
-			result += CallChildApplet(m_REBATEGROUPPERCENATGEFORMULAPOPUPApplet, new EventDelegate(OnRebateGroupFormulaPopupClose), true, m_REBATEGROUPMoniker, m_FLATREBATEEVTNAME, -1, ServerApplication.Strings.LoadLocalString(m_FORMULAPOPUP, this), 0, 0, 0);
+			result += CallChildApplet(m_FORMULAPOPUPAPPLETMoniker, new EventDelegate(OnRebateGroupFormulaPopupClose), true, m_REBATEGROUPMoniker, m_FLATREBATEEVTNAME, -1, ServerApplication.Strings.LoadLocalString(m_FORMULAPOPUP, this), 0, 0, 0);
 
 			return result;
 		}//end Result OnClickFlatRebateAmountFormulaPopup
@@ -302,7 +302,7 @@ namespace Welririx.Billing
 		{
 			Result result = Result.Success;
 
-			result += CallChildApplet(m_REBATEGROUPPERCENATGEFORMULAPOPUPApplet, new EventDelegate(OnRebateGroupFormulaPopupClose), true, m_REBATEGROUPMoniker, m_MAXREBATEEVTNAME, -1, ServerApplication.Strings.LoadLocalString(m_FORMULAPOPUP, this), 0, 0, 0);
+			result += CallChildApplet(m_FORMULAPOPUPAPPLETMoniker, new EventDelegate(OnRebateGroupFormulaPopupClose), true, m_REBATEGROUPMoniker, m_MAXREBATEEVTNAME, -1, ServerApplication.Strings.LoadLocalString(m_FORMULAPOPUP, this), 0, 0, 0);
 
 			return result;
 		}//end Result OnClickMaxRebateFormulaPopup
@@ -316,14 +316,14 @@ namespace Welririx.Billing
 		/// * 	Get the page params from the formula popup window.
 		/// *	Based on the Source id update the appropriate fileds.
 		/// </remarks>
-		public Result OnRebateGroupFormulaPopupClose(params Object[] p_objFormulaGridState)
+		public Result OnRebateGroupFormulaPopupClose(params Object[] p_objFormulaPopupResults)
 		{
 			Result result = Result.Success;
 
-			if (p_objFormulaGridState != null && p_objFormulaGridState.Length == 2)
+			if (p_objFormulaPopupResults != null && p_objFormulaPopupResults.Length == 2)
 			{
-				int iFormulaKey = Converter.CastToInt(p_objFormulaGridState[0]);
-				string sFormulaText = Converter.CastToString(p_objFormulaGridState[1]);
+				int iFormulaKey = Converter.CastToInt(p_objFormulaPopupResults[0]);
+				string sFormulaText = Converter.CastToString(p_objFormulaPopupResults[1]);
 				IRebateGroup objRebateGroup = this.CompList.GetByID(m_REBATEGROUP) as IRebateGroup;
 				if (objRebateGroup != null)
 				{
@@ -463,7 +463,7 @@ namespace Welririx.Billing
 					if (objRebateGroup.RebatePercentageFormula.HandlerKey > 1)
 					{
 						result += Page.AddCommand(new CmdSetControlAttribute(GetDecoratedName(m_FIXEDPERCENTAGEEditBox), "enabled", false));
-						result += Page.AddCommand(new CmdSetControlAttribute(GetDecoratedName(m_FIXEDREBATEAMOUNTGEEditBox), "enabled", false));
+						result += Page.AddCommand(new CmdSetControlAttribute(GetDecoratedName(m_FIXEDREBATEAMOUNTEditBox), "enabled", false));
 						result += Page.AddCommand(new CmdSetControlAttribute(GetDecoratedName(m_FORMULAFIXEDREBATEAMOUNTEditBox), "enabled", false));
 					}//end if
 					else if (objRebateGroup.FixedRebateAmount > NullDefault.DecimalDefault)
@@ -476,12 +476,12 @@ namespace Welririx.Billing
 					{
 						result += Page.AddCommand(new CmdSetControlAttribute(GetDecoratedName(m_FORMULAPERCENTAGEEditBox), "enabled", false));
 						result += Page.AddCommand(new CmdSetControlAttribute(GetDecoratedName(m_FIXEDPERCENTAGEEditBox), "enabled", false));
-						result += Page.AddCommand(new CmdSetControlAttribute(GetDecoratedName(m_FIXEDREBATEAMOUNTGEEditBox), "enabled", false));
+						result += Page.AddCommand(new CmdSetControlAttribute(GetDecoratedName(m_FIXEDREBATEAMOUNTEditBox), "enabled", false));
 					}//end if
 					else
 					{
 						result += Page.AddCommand(new CmdSetControlAttribute(GetDecoratedName(m_FORMULAPERCENTAGEEditBox), "enabled", false));	
-						result += Page.AddCommand(new CmdSetControlAttribute(GetDecoratedName(m_FIXEDREBATEAMOUNTGEEditBox), "enabled", false));
+						result += Page.AddCommand(new CmdSetControlAttribute(GetDecoratedName(m_FIXEDREBATEAMOUNTEditBox), "enabled", false));
 						result += Page.AddCommand(new CmdSetControlAttribute(GetDecoratedName(m_FORMULAFIXEDREBATEAMOUNTEditBox), "enabled", false));
 					}//end else
 
@@ -605,7 +605,7 @@ namespace Welririx.Billing
 								result += Page.AddCommand(new CmdSetControlAttribute(GetDecoratedName(m_FIXEDPERCENTAGEEditBox), "enabled", true));
 							}//end if
 							result += Page.AddCommand(new CmdSetControlAttribute(GetDecoratedName(m_FORMULAPERCENTAGEEditBox), "enabled", false));
-							result += Page.AddCommand(new CmdSetControlAttribute(GetDecoratedName(m_FIXEDREBATEAMOUNTGEEditBox), "enabled", false));
+							result += Page.AddCommand(new CmdSetControlAttribute(GetDecoratedName(m_FIXEDREBATEAMOUNTEditBox), "enabled", false));
 							result += Page.AddCommand(new CmdSetControlAttribute(GetDecoratedName(m_FORMULAFIXEDREBATEAMOUNTEditBox), "enabled", false));
 						}//end if
 					}//end if
@@ -622,7 +622,7 @@ namespace Welririx.Billing
 								result += Page.AddCommand(new CmdSetControlAttribute(GetDecoratedName(m_FORMULAPERCENTAGEEditBox), "enabled", true));
 							}//end if
 							result += Page.AddCommand(new CmdSetControlAttribute(GetDecoratedName(m_FIXEDPERCENTAGEEditBox), "enabled", false));
-							result += Page.AddCommand(new CmdSetControlAttribute(GetDecoratedName(m_FIXEDREBATEAMOUNTGEEditBox), "enabled", false));
+							result += Page.AddCommand(new CmdSetControlAttribute(GetDecoratedName(m_FIXEDREBATEAMOUNTEditBox), "enabled", false));
 							result += Page.AddCommand(new CmdSetControlAttribute(GetDecoratedName(m_FORMULAFIXEDREBATEAMOUNTEditBox), "enabled", false));
 						}//end if
 					}//end if
@@ -636,7 +636,7 @@ namespace Welririx.Billing
 							//Only set it for create\modified. False for new.
 							if (!mode.Equals(RebateGroupMode.NONE))
 							{
-								result += Page.AddCommand(new CmdSetControlAttribute(GetDecoratedName(m_FIXEDREBATEAMOUNTGEEditBox), "enabled", true));
+								result += Page.AddCommand(new CmdSetControlAttribute(GetDecoratedName(m_FIXEDREBATEAMOUNTEditBox), "enabled", true));
 							}//end if
 							result += Page.AddCommand(new CmdSetControlAttribute(GetDecoratedName(m_FORMULAPERCENTAGEEditBox), "enabled", false));
 							result += Page.AddCommand(new CmdSetControlAttribute(GetDecoratedName(m_FIXEDPERCENTAGEEditBox), "enabled", false));
@@ -657,7 +657,7 @@ namespace Welririx.Billing
 							}//end if
 							result += Page.AddCommand(new CmdSetControlAttribute(GetDecoratedName(m_FORMULAPERCENTAGEEditBox), "enabled", false));
 							result += Page.AddCommand(new CmdSetControlAttribute(GetDecoratedName(m_FIXEDPERCENTAGEEditBox), "enabled", false));
-							result += Page.AddCommand(new CmdSetControlAttribute(GetDecoratedName(m_FIXEDREBATEAMOUNTGEEditBox), "enabled", false));
+							result += Page.AddCommand(new CmdSetControlAttribute(GetDecoratedName(m_FIXEDREBATEAMOUNTEditBox), "enabled", false));
 						}//end if
 					}//end if
 				}//end if
@@ -942,7 +942,7 @@ namespace Welririx.Billing
 
 			result += Page.AddCommand(new CmdSetControlAttribute(GetDecoratedName(m_REBATECODEEditBox), "enabled", p_bIsEnable));
 			result += Page.AddCommand(new CmdSetControlAttribute(GetDecoratedName(m_EFFECTIVEDATEEditBox), "enabled", p_bIsEnable));
-			result += Page.AddCommand(new CmdSetControlAttribute(GetDecoratedName(m_DECSRIPTIONEditBox), "enabled", p_bIsEnable));
+			result += Page.AddCommand(new CmdSetControlAttribute(GetDecoratedName(m_DESCRIPTIONEditBox), "enabled", p_bIsEnable));
 			result += Page.AddCommand(new CmdSetControlAttribute(GetDecoratedName(m_COMMENTS), "enabled", p_bIsEnable));
 			result += Page.AddCommand(new CmdSetControlAttribute(GetDecoratedName(m_FIXEDPERCENTAGEEditBox), "enabled", p_bIsEnable));
 			result += Page.AddCommand(new CmdSetControlAttribute(GetDecoratedName(m_FORMULAPERCENTAGEEditBox), "enabled", p_bIsEnable));
@@ -954,7 +954,7 @@ namespace Welririx.Billing
 			result += Page.AddCommand(new CmdSetControlAttribute(GetDecoratedName(m_MAXREBATEFIXEDRadioButton), "enabled", p_bIsEnable));
 			result += Page.AddCommand(new CmdSetControlAttribute(GetDecoratedName(m_MAXREBATEFORMULARadioButton), "enabled", p_bIsEnable));
 			result += Page.AddCommand(new CmdSetControlAttribute(GetDecoratedName(m_FIXEDREBATEAMOUNTRadioButton), "enabled", p_bIsEnable));
-			result += Page.AddCommand(new CmdSetControlAttribute(GetDecoratedName(m_FIXEDREBATEAMOUNTGEEditBox), "enabled", p_bIsEnable));
+			result += Page.AddCommand(new CmdSetControlAttribute(GetDecoratedName(m_FIXEDREBATEAMOUNTEditBox), "enabled", p_bIsEnable));
 			result += Page.AddCommand(new CmdSetControlAttribute(GetDecoratedName(m_FORMULAFIXEDREBATEAMOUNTRadioButton), "enabled", p_bIsEnable));
 			result += Page.AddCommand(new CmdSetControlAttribute(GetDecoratedName(m_FORMULAFIXEDREBATEAMOUNTEditBox), "enabled", p_bIsEnable));
 
@@ -1379,10 +1379,10 @@ namespace Welririx.Billing
 		private const string m_CANCELButton = "btnCancel";
 		private const string m_REBATECODEEditBox = "ebRebateGroupCode";
 		private const string m_EFFECTIVEDATEEditBox = "ebEffectiveDate";
-		private const string m_DECSRIPTIONEditBox = "ebDescription";
+		private const string m_DESCRIPTIONEditBox = "ebDescription";
 		private const string m_FIXEDPERCENTAGEEditBox = "ebFixedPercenatge";
 		private const string m_FORMULAPERCENTAGEEditBox = "ebFormulaPercenatge";
-		private const string m_FIXEDREBATEAMOUNTGEEditBox = "ebFixedRebateAmount";
+		private const string m_FIXEDREBATEAMOUNTEditBox = "ebFixedRebateAmount";
 		private const string m_FORMULAFIXEDREBATEAMOUNTEditBox = "ebFixedRebateAmountFormula";
 
 		private const string m_FIXEDMAXREBATEEditBox = "ebFixedMaxRebate";
@@ -1421,7 +1421,7 @@ namespace Welririx.Billing
 		private const string m_REBATEGROUPBLANKPage = "RebateGroupBlank.ascx";
 
 		//Formula Popup.
-		private const string m_REBATEGROUPPERCENATGEFORMULAPOPUPApplet = "Welririx.EventMaintenance.FormulaPopupApplet";
+		private const string m_FORMULAPOPUPAPPLETMoniker = "Welririx.EventMaintenance.FormulaPopupApplet";
 
 		//Globalization.
 		//Alert\Context Menu\Tab Title

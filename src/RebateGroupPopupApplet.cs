@@ -29,7 +29,7 @@ namespace Welririx.Billing
 
         private const string m_REBATEGROUPPOPUPPage = "RebateGroupPopup.aspx";
 
-        private const string m_REBATEGROUPMoniker = "Welririx.Billing.RebateGroupCollection";
+        private const string m_REBATEGROUPCOLLECTIONMoniker = "Welririx.Billing.RebateGroupCollection";
         private const int m_WIDTH = 540;
         private const int m_HEIGHT = 500;
         private const string m_SVREBATEGROUPCODE = "RebateGroupCode";
@@ -157,16 +157,16 @@ namespace Welririx.Billing
             }
 
             // A null component is reported as NULLComponent and the search is skipped.
-            IRebateGroupCollection l_IRebateGroup = NewComponent(m_REBATEGROUPMoniker, CurrentUser) as IRebateGroupCollection;
-            if (l_IRebateGroup != null)
+            IRebateGroupCollection l_objRebateGroupCollection = NewComponent(m_REBATEGROUPCOLLECTIONMoniker, CurrentUser) as IRebateGroupCollection;
+            if (l_objRebateGroupCollection != null)
             {
-                DataTable l_dt = null;
+                DataTable l_dtRebateGroups = null;
                 // The columns must exist before the collection fills the table.
-                l_Result += DefineDataTableForRebateGroup(ref l_dt);
+                l_Result += DefineDataTableForRebateGroup(ref l_dtRebateGroups);
                 if (l_Result.IsSuccess)
                 {
-                    l_Result += l_IRebateGroup.GetLatestRebateGroups(l_strRebateGroupCode,
-                        l_strRebateGroupDescription, ref l_dt);
+                    l_Result += l_objRebateGroupCollection.GetLatestRebateGroups(l_strRebateGroupCode,
+                        l_strRebateGroupDescription, ref l_dtRebateGroups);
 
                     if (l_Result.IsSuccess)
                     {
@@ -175,7 +175,7 @@ namespace Welririx.Billing
                         Grid l_objGrid = FindControl(m_REBATEGROUPGrid) as Grid;
                         if (l_objGrid != null)
                         {
-                            l_Result += l_objGrid.AddData(l_dt, false);
+                            l_Result += l_objGrid.AddData(l_dtRebateGroups, false);
                         }
                         else
                         {
@@ -185,7 +185,7 @@ namespace Welririx.Billing
 
                             if (l_objGridState != null)
                             {
-                                l_Result += l_objGridState.AddData(l_dt, false);
+                                l_Result += l_objGridState.AddData(l_dtRebateGroups, false);
                             }
                             else
                             {
