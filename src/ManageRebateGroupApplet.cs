@@ -1187,18 +1187,15 @@ namespace Welririx.Billing
 			Result result = Result.Success;
 
 			p_sSelectedNodeID = NullDefault.StringDefault;
-			string sSelectedNodeID = NullDefault.StringDefault;
 
 			if (GetControlValue(m_TREEREBATEGROUPTreeId) != null)
 			{
 				TreeSelectionState treeState = (TreeSelectionState)GetControlValue(m_TREEREBATEGROUPTreeId);
 				if (treeState != null)
 				{
-					sSelectedNodeID = treeState.ActionNodeId;
+					p_sSelectedNodeID = treeState.ActionNodeId;
 				}//end if
 			}//end if
-
-			p_sSelectedNodeID = sSelectedNodeID;
 
 			return result;
 		}//end Result GetSelectedNode
