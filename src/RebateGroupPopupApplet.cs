@@ -15,13 +15,12 @@ namespace Welririx.Billing
     /// </summary>
     public class RebateGroupPopupApplet : ChildVisualApplet
     {
-
+        /// <summary>
+        /// Codes used in the Result objects this applet raises when the component, an operation
+        /// or a control is missing.
+        /// </summary>
         public struct ResultCodesApplet
         {
-            /// <summary>
-            /// Codes used in the Result objects this applet raises when the component, an operation
-            /// or a control is missing.
-            /// </summary>
             public const long NULLComponent = 0L;
             public const long FAILEDOperation = 1L;
             public const long NOTFOUNDControl = 2L;
