@@ -6,7 +6,7 @@ namespace Welririx.Billing.Tests
 	using Xunit;
 
 	/// <summary>
-	/// Jobs 9 to 11: the formula popup, the rebate group code picker and its search.
+	/// The formula popup, the rebate group code picker and its search.
 	/// </summary>
 	public class PickerTests : HostTest
 	{

@@ -6,7 +6,7 @@ namespace Welririx.Billing.Tests
 	using Xunit;
 
 	/// <summary>
-	/// Jobs 1 to 8: the rebate group screen.
+	/// The rebate group screen.
 	/// </summary>
 	public class ScreenTests : HostTest
 	{
